@@ -302,6 +302,12 @@ namespace Fusion.PhotoAlbum.Services
                 int.TryParse(albumIdP, out albumId);
                 int.TryParse(fileIdP, out fileId);
 
+                // Every file's type is checked before a photo is stored for the first one.
+                for(int f = 0; f < System.Web.HttpContext.Current.Request.Files.Count; f++)
+                {
+                    GetAllowedExtension(System.Web.HttpContext.Current.Request.Files[f].FileName);
+                }
+
                 if(String.IsNullOrEmpty(fileIdP))
                 {
                     var entity = new PhotoInfo

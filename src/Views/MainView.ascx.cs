@@ -176,7 +176,7 @@ namespace Fusion.PhotoAlbum.Views
     {
       bool blockLaunch = false;
 
-      string URL = Utils.ReturnAliasFromUrl(Request.Url.AbsoluteUri, Request.Url.Scheme, true);
+      string URL = LicenseUtilsConfig.ReturnAliasFromUrl(Request.Url.AbsoluteUri, Request.Url.Scheme, true);
       if (!LicenseTools.IsAnyDomainRegistered())
       {
         if (LicenseTools.IsEvaluationExpired(Request.Url.Host))
