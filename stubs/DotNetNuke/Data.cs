@@ -60,8 +60,6 @@ namespace DotNetNuke.Framework.Providers
     {
         public string Name { get; set; }
 
-        public string Type { get; set; }
-
         public NameValueCollection Attributes { get; } = new NameValueCollection();
     }
 
@@ -85,7 +83,7 @@ namespace DotNetNuke.Framework.Providers
             var configuration = new ProviderConfiguration { DefaultProvider = section.Attributes["defaultProvider"]?.Value };
             foreach (XmlNode node in section.SelectNodes("providers/add"))
             {
-                var provider = new Provider { Name = node.Attributes["name"].Value, Type = node.Attributes["type"]?.Value };
+                var provider = new Provider { Name = node.Attributes["name"].Value };
                 foreach (XmlAttribute attribute in node.Attributes)
                 {
                     provider.Attributes.Add(attribute.Name, attribute.Value);
@@ -124,23 +122,30 @@ namespace DotNetNuke.Data
             get { return ConnectionString; }
         }
 
-        /// <summary>The owner and qualifier that prefix every table and procedure, e.g. "photoalbum.dnn_".</summary>
-        public string ObjectPrefix
+        /// <summary>The provider's databaseOwner, with a trailing "." when it is not blank.</summary>
+        public string DatabaseOwner
         {
             get
             {
                 string owner = provider.Attributes["databaseOwner"];
-                string qualifier = provider.Attributes["objectQualifier"];
-                if (!string.IsNullOrWhiteSpace(owner) && !owner.EndsWith("."))
-                {
-                    owner += ".";
-                }
-                if (!string.IsNullOrWhiteSpace(qualifier) && !qualifier.EndsWith("_"))
-                {
-                    qualifier += "_";
-                }
-                return owner + qualifier;
+                return string.IsNullOrWhiteSpace(owner) || owner.EndsWith(".") ? owner : owner + ".";
             }
+        }
+
+        /// <summary>The provider's objectQualifier, with a trailing "_" when it is not blank.</summary>
+        public string ObjectQualifier
+        {
+            get
+            {
+                string qualifier = provider.Attributes["objectQualifier"];
+                return string.IsNullOrWhiteSpace(qualifier) || qualifier.EndsWith("_") ? qualifier : qualifier + "_";
+            }
+        }
+
+        /// <summary>What prefixes every table and procedure, e.g. "photoalbum.dnn_".</summary>
+        public string ObjectPrefix
+        {
+            get { return DatabaseOwner + ObjectQualifier; }
         }
 
         public MySqlConnection OpenConnection()

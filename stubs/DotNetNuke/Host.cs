@@ -104,7 +104,6 @@ namespace DotNetNuke.Web.Common.Internal
         {
             var provider = DataProvider.Instance();
             string prefix = provider.ObjectPrefix;
-            int dot = prefix.IndexOf('.') + 1;
             using (var connection = provider.OpenConnection())
             {
                 connection.Execute("CREATE TABLE IF NOT EXISTS " + prefix + "ModuleSettings (ModuleID INT NOT NULL, SettingName VARCHAR(50) NOT NULL, SettingValue TEXT, PRIMARY KEY (ModuleID, SettingName))");
@@ -121,7 +120,7 @@ namespace DotNetNuke.Web.Common.Internal
                             continue;
                         }
                         string file = Path.Combine(Globals.ApplicationMapPath, basePath.Replace('\\', '/'), script.SelectSingleNode("path").InnerText.Replace('\\', '/'), name);
-                        string sql = File.ReadAllText(file).Replace("{databaseOwner}", prefix.Substring(0, dot)).Replace("{objectQualifier}", prefix.Substring(dot));
+                        string sql = File.ReadAllText(file).Replace("{databaseOwner}", provider.DatabaseOwner).Replace("{objectQualifier}", provider.ObjectQualifier);
                         foreach (string batch in Regex.Split(sql, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase).Where(b => b.Trim().Length > 0))
                         {
                             connection.Execute(batch);

@@ -45,14 +45,10 @@ namespace DotNetNuke.Security
 {
     public enum SecurityAccessLevel
     {
-        ControlPanel = -3,
-        SkinObject = -2,
-        Anonymous = -1,
         View = 0,
         Edit = 1,
         Admin = 2,
-        Host = 3,
-        ViewPermissions = 4
+        Host = 3
     }
 }
 
@@ -64,28 +60,16 @@ namespace DotNetNuke.Entities.Modules.Actions
         {
             ID = id;
             Title = title;
-            CommandName = cmdName;
-            CommandArgument = cmdArg;
-            Icon = icon;
             Url = url;
-            ClientScript = clientScript;
-            UseActionEvent = useActionEvent;
             Secure = secure;
             Visible = visible;
-            NewWindow = newWindow;
         }
 
         public int ID { get; set; }
         public string Title { get; set; }
-        public string CommandName { get; set; }
-        public string CommandArgument { get; set; }
-        public string Icon { get; set; }
         public string Url { get; set; }
-        public string ClientScript { get; set; }
-        public bool UseActionEvent { get; set; }
         public DotNetNuke.Security.SecurityAccessLevel Secure { get; set; }
         public bool Visible { get; set; }
-        public bool NewWindow { get; set; }
     }
 
     public class ModuleActionCollection : Collection<ModuleAction>

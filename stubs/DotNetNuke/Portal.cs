@@ -65,8 +65,6 @@ namespace DotNetNuke.Entities.Portals
     {
         public int PortalId { get; set; }
 
-        public string HomeDirectory { get; set; }
-
         /// <summary>Physical folder of HomeDirectory, with a trailing separator.</summary>
         public string HomeDirectoryMapPath { get; set; }
 
@@ -77,7 +75,6 @@ namespace DotNetNuke.Entities.Portals
                 return new PortalSettings
                 {
                     PortalId = 0,
-                    HomeDirectory = "/Portals/0/",
                     HomeDirectoryMapPath = Path.Combine(DotNetNuke.Common.Globals.ApplicationMapPath, "Portals", "0") + Path.DirectorySeparatorChar
                 };
             }
@@ -86,8 +83,6 @@ namespace DotNetNuke.Entities.Portals
 
     public class PortalAliasInfo
     {
-        public int PortalID { get; set; }
-
         public string HTTPAlias { get; set; }
     }
 
@@ -123,7 +118,7 @@ namespace DotNetNuke.Entities.Portals
             var aliases = new PortalAliasCollection();
             foreach (string alias in (ConfigurationManager.AppSettings["PortalAliases"] ?? "").Split(','))
             {
-                aliases[alias.Trim()] = new PortalAliasInfo { PortalID = 0, HTTPAlias = alias.Trim() };
+                aliases[alias.Trim()] = new PortalAliasInfo { HTTPAlias = alias.Trim() };
             }
             return aliases;
         }
@@ -135,8 +130,6 @@ namespace DotNetNuke.Entities.Users
     public class UserInfo
     {
         public int UserID { get; set; }
-
-        public string Username { get; set; }
 
         public bool IsSuperUser { get; set; }
     }
@@ -156,7 +149,7 @@ namespace DotNetNuke.Entities.Users
 
         public UserInfo GetCurrentUserInfo()
         {
-            return new UserInfo { UserID = 1, Username = "host", IsSuperUser = true };
+            return new UserInfo { UserID = 1, IsSuperUser = true };
         }
     }
 }
@@ -191,14 +184,12 @@ namespace DotNetNuke.Services.FileSystem
 {
     public interface IFolderInfo
     {
-        int PortalID { get; }
         string FolderPath { get; }
         string PhysicalPath { get; }
     }
 
     public class FolderInfo : IFolderInfo
     {
-        public int PortalID { get; set; }
         public string FolderPath { get; set; }
         public string PhysicalPath { get; set; }
     }
@@ -225,7 +216,7 @@ namespace DotNetNuke.Services.FileSystem
 
         public IFolderInfo GetFolder(int portalId, string folderPath)
         {
-            return FolderExists(portalId, folderPath) ? new FolderInfo { PortalID = portalId, FolderPath = folderPath, PhysicalPath = PhysicalPath(folderPath) } : null;
+            return FolderExists(portalId, folderPath) ? new FolderInfo { FolderPath = folderPath, PhysicalPath = PhysicalPath(folderPath) } : null;
         }
 
         public IFolderInfo AddFolder(int portalId, string folderPath)

@@ -17,10 +17,8 @@ namespace DotNetNuke.UI.Skins.Controls
     {
         public enum ModuleMessageType
         {
-            GreenSuccess,
             YellowWarning,
-            RedError,
-            BlueInfo
+            RedError
         }
     }
 }

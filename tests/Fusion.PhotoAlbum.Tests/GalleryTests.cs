@@ -20,7 +20,8 @@ namespace Fusion.PhotoAlbum.Tests
             Site.AddPhoto(alps, "Eiger " + tag, "Mist");
             Site.AddAlbum("Hidden " + tag, false);
 
-            string page = Site.Get("/Default.aspx");
+            // A module of its own, so that no selection stored for another one applies.
+            string page = Site.Get("/Default.aspx?mid=" + new Random().Next(1000, 1000000));
 
             Assert.Contains("Your evaluation will expire in 14 days for domain: 127.0.0.1:8080", page);
             Assert.Contains("title: 'Alps " + tag + "'", page);

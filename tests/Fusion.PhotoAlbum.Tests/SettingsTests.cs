@@ -61,7 +61,8 @@ namespace Fusion.PhotoAlbum.Tests
         [Fact]
         public void TextThatIsNotAWholeNumberIsRefusedAndNothingIsSaved()
         {
-            string path = "/Default.aspx?ctl=ModuleSettings&mid=4";
+            int moduleId = new Random().Next(1000, 1000000);
+            string path = "/Default.aspx?ctl=ModuleSettings&mid=" + moduleId;
             string log = Site.ExceptionLog;
             string answer = Site.PostBack(path, Site.Get(path), "ModuleControl$lnkSave", new Dictionary<string, string>
             {
@@ -70,7 +71,7 @@ namespace Fusion.PhotoAlbum.Tests
             });
 
             Assert.Matches("<span[^>]*style=\"[^\"]*\">Please enter a whole number</span>", answer);
-            Assert.Contains("thumbnailWidth: 'auto',", Site.Get("/Default.aspx?mid=4"));
+            Assert.Contains("thumbnailWidth: 'auto',", Site.Get("/Default.aspx?mid=" + moduleId));
             Assert.Equal(log, Site.ExceptionLog);
         }
     }
