@@ -24,6 +24,7 @@ namespace Fusion.PhotoAlbum.Tests
             string page = Site.Get("/Default.aspx?mid=" + new Random().Next(1000, 1000000));
 
             Assert.Contains("Your evaluation will expire in 14 days for domain: 127.0.0.1:8080", page);
+            Assert.Matches("<a [^>]*href=\"/Default.aspx\\?ctl=ModuleSettings&amp;mid=\\d+\">Module Settings</a>", page);
             Assert.Contains("title: 'Alps " + tag + "'", page);
             Assert.Contains("title: 'Matterhorn " + tag + "'", page);
             Assert.Contains("description: 'Mist'", page);
