@@ -84,7 +84,7 @@ CONF
     echo $! > "$build/fastcgi.pid"
     nginx -c "$build/nginx.conf"
     for _ in $(seq 1 120); do
-        curl -s -o /dev/null --max-time 30 http://127.0.0.1:8080/ && break
+        curl -sf -o /dev/null --max-time 30 http://127.0.0.1:8080/ && break
         sleep 0.5
     done
 }

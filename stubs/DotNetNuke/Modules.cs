@@ -47,7 +47,6 @@ namespace DotNetNuke.Security
     {
         View = 0,
         Edit = 1,
-        Admin = 2,
         Host = 3
     }
 }
@@ -58,14 +57,12 @@ namespace DotNetNuke.Entities.Modules.Actions
     {
         public ModuleAction(int id, string title, string cmdName, string cmdArg, string icon, string url, string clientScript, bool useActionEvent, DotNetNuke.Security.SecurityAccessLevel secure, bool visible, bool newWindow)
         {
-            ID = id;
             Title = title;
             Url = url;
             Secure = secure;
             Visible = visible;
         }
 
-        public int ID { get; set; }
         public string Title { get; set; }
         public string Url { get; set; }
         public DotNetNuke.Security.SecurityAccessLevel Secure { get; set; }
@@ -180,11 +177,6 @@ namespace DotNetNuke.Entities.Modules
         public ModuleInstanceContext ModuleContext
         {
             get { return moduleContext ?? (moduleContext = new ModuleInstanceContext(this)); }
-        }
-
-        public int ModuleId
-        {
-            get { return ModuleContext.ModuleId; }
         }
 
         /// <summary>App_LocalResources/&lt;control file&gt;.resx beside the control.</summary>

@@ -184,14 +184,10 @@ namespace DotNetNuke.Services.FileSystem
 {
     public interface IFolderInfo
     {
-        string FolderPath { get; }
-        string PhysicalPath { get; }
     }
 
     public class FolderInfo : IFolderInfo
     {
-        public string FolderPath { get; set; }
-        public string PhysicalPath { get; set; }
     }
 
     public interface IFolderManager
@@ -216,7 +212,7 @@ namespace DotNetNuke.Services.FileSystem
 
         public IFolderInfo GetFolder(int portalId, string folderPath)
         {
-            return FolderExists(portalId, folderPath) ? new FolderInfo { FolderPath = folderPath, PhysicalPath = PhysicalPath(folderPath) } : null;
+            return FolderExists(portalId, folderPath) ? new FolderInfo() : null;
         }
 
         public IFolderInfo AddFolder(int portalId, string folderPath)
