@@ -40,9 +40,9 @@ namespace Fusion.PhotoAlbum.Presenters
         private void OnSaveModuleSettings()
         {
 
-            // An empty or null album selection is never written, so clearing the selection leaves
-            // the previously stored list in place rather than erasing it.
-            if (!string.IsNullOrEmpty(View.Model.SelectedAlbums))
+            // An empty album selection is written too, so clearing the selection erases the
+            // previously stored list and the gallery shows every active album again.
+            if (View.Model.SelectedAlbums != null)
             {
                 moduleController.UpdateModuleSetting(ModuleContext.ModuleId, "SelectedAlbums",
                 View.Model.SelectedAlbums.ToString());

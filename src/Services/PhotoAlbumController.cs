@@ -18,6 +18,7 @@ using DotNetNuke.Entities.Controllers;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Users;
 using DotNetNuke.Framework;
+using DotNetNuke.Security;
 using DotNetNuke.Security.Roles;
 using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Services.FileSystem;
@@ -74,7 +75,7 @@ namespace Fusion.PhotoAlbum.Services
         }
 
         [HttpPost]
-        [DnnAuthorize]
+        [DnnModuleAuthorize(AccessLevel = SecurityAccessLevel.Edit)]
         public HttpResponseMessage DeleteAlbumDefinition(DeleteAlbumDefinitionRequest deleteAlbumDefinitionRequest)
         {
             var response = new AddEditResponse();
@@ -103,7 +104,7 @@ namespace Fusion.PhotoAlbum.Services
         }
 
         [HttpPost]
-        [DnnAuthorize]
+        [DnnModuleAuthorize(AccessLevel = SecurityAccessLevel.Edit)]
         public HttpResponseMessage AddAlbum(AddAlbumRequest addAlbumRequest)
         {
             var response = new AddEditResponse();
@@ -131,6 +132,10 @@ namespace Fusion.PhotoAlbum.Services
                         album.AlbumName = addAlbumRequest.AlbumName;
                         album.IsActive = addAlbumRequest.IsActive;
                     }
+                    else
+                    {
+                        throw new InvalidOperationException("Album not found: " + addAlbumRequest.AlbumId);
+                    }
                     
                     albumRepository.UpdateItem(album);
                 }
@@ -147,7 +152,7 @@ namespace Fusion.PhotoAlbum.Services
         }
 
         [HttpPost]
-        [DnnAuthorize]
+        [DnnModuleAuthorize(AccessLevel = SecurityAccessLevel.Edit)]
         public HttpResponseMessage SaveFileAlbum()
         {
             var response = new AddEditResponse();
@@ -192,6 +197,10 @@ namespace Fusion.PhotoAlbum.Services
                         album.IsActive = isActive;
 
                         albumRepository.UpdateItem(album);
+                    }
+                    else
+                    {
+                        throw new InvalidOperationException("Album not found: " + albumId);
                     }
 
                     if(uploadedImage != null)
@@ -253,7 +262,7 @@ namespace Fusion.PhotoAlbum.Services
         }
 
         [HttpPost]
-        [DnnAuthorize]
+        [DnnModuleAuthorize(AccessLevel = SecurityAccessLevel.Edit)]
         public HttpResponseMessage DeleteImage(DeleteImageRequest deleteImageRequest)
         {
 
@@ -282,7 +291,7 @@ namespace Fusion.PhotoAlbum.Services
         }
 
         [HttpPost]
-        [DnnAuthorize]
+        [DnnModuleAuthorize(AccessLevel = SecurityAccessLevel.Edit)]
         public HttpResponseMessage SaveFileImage()
         {
             var response = new AddEditResponse();
@@ -335,6 +344,10 @@ namespace Fusion.PhotoAlbum.Services
                         photo.Description = description;
 
                         this.photoRepository.UpdateItem(photo);
+                    }
+                    else
+                    {
+                        throw new InvalidOperationException("Photo not found: " + fileId);
                     }
 
                     if(System.Web.HttpContext.Current.Request.Files.Count > 0)

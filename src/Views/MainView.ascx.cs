@@ -113,9 +113,10 @@ namespace Fusion.PhotoAlbum.Views
             var fooPhotos = photoRepository.GetAll(0, "DATA", 1000, "", "", "LIKE", "", item.AlbumId).ToList().OrderBy(x => x.FileId);
 
             // Photo IDs in the emitted script are derived from the album's position, not from
-            // FileId. For example, the second album shown gets photos 20, 21, 22 and so on, each
-            // paired with albumID 2.
-            int fileIDAdder = album_id_loop * 10;
+            // FileId. For example, the second album shown gets photos 2000, 2001, 2002 and so on,
+            // each paired with albumID 2; an album reads at most 1000 photos, so they stay below
+            // the next album's.
+            int fileIDAdder = album_id_loop * 1000;
             foreach (PhotoInfo foo2 in fooPhotos)
             {
               NGItem ngPhoto = new NGItem();

@@ -25,6 +25,12 @@ namespace DotNetNuke.Web.Api
         }
     }
 
+    /// <summary>Rights of the given level on the request's module; the one host user holds them on every module.</summary>
+    public class DnnModuleAuthorizeAttribute : DnnAuthorizeAttribute
+    {
+        public DotNetNuke.Security.SecurityAccessLevel AccessLevel { get; set; }
+    }
+
     public interface IMapRoute
     {
         IList<Route> MapHttpRoute(string moduleFolderName, string routeName, string url, string[] namespaces);

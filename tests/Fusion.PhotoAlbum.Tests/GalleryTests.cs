@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -47,6 +48,24 @@ namespace Fusion.PhotoAlbum.Tests
 
             Assert.Contains("title: 'Beach " + tag + "'", page);
             Assert.DoesNotContain("Alps " + tag, page);
+        }
+
+        [Fact]
+        public void PhotoIdsStayUniqueWhenAnAlbumHoldsMoreThanTenPhotos()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int many = Site.AddAlbum("Many " + tag, true);
+            var photos = Enumerable.Range(0, 11).Select(i => Tuple.Create("f" + i, i + ".jpg", Site.Jpeg(40, 30))).ToArray();
+            Assert.True(Site.Upload("SaveFileImage", new Dictionary<string, string> { { "AlbumId", many.ToString() }, { "FileId", "" }, { "Title", "" }, { "Description", "" } }, photos).Value<bool>("OK"));
+            int next = Site.AddAlbum("Next " + tag, true);
+            Site.AddPhoto(next, "Next " + tag, "");
+            int moduleId = new Random().Next(1000, 1000000);
+            ModuleController.Instance.UpdateModuleSetting(moduleId, "SelectedAlbums", many + "," + next + ",");
+
+            var ids = Regex.Matches(Site.Get("/Default.aspx?mid=" + moduleId), "\\bID: (\\d+)").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+
+            Assert.Equal(14, ids.Count);
+            Assert.Equal(ids.Count, ids.Distinct().Count());
         }
 
         /// <summary>
