@@ -25,10 +25,8 @@ namespace Fusion.PhotoAlbum.Views
     {
       get
       {
-        string _basePath = String.Empty;
         // Builds the thumbnail base URL from the path returned for 2, turned into a virtual path.
-        _basePath = Utils.ReturnPhotoThumbnailsImagePath(2);
-        return Utils.GetVirtualPath(_basePath);
+        return Utils.GetVirtualPath(Utils.ReturnPhotoThumbnailsImagePath(2));
       }
     }
 
@@ -69,26 +67,26 @@ namespace Fusion.PhotoAlbum.Views
       PhotoAlbumRepository photoAlbumRepository = new PhotoAlbumRepository();
       PhotoRepository photoRepository = new PhotoRepository();
 
-      var foo = photoAlbumRepository.GetItems();
+      var albums = photoAlbumRepository.GetItems();
       List<NGItem> ngItems = new List<NGItem>();
       string ngItemsAppender = string.Empty;
       // Albums get position numbers 1, 2, 3 and so on in the emitted script, counting only albums
       // that pass the filters. Photos refer back to their album by this number rather than by
       // AlbumId.
-      int album_id_loop = 1;
+      int albumPosition = 1;
 
-      // filter foo
-      string[] SelectedAlbums = null;
+      // filter albums
+      string[] selectedAlbums = null;
       // SelectedAlbums is stored as "3,7," with a trailing comma, so Split gives an empty last
       // entry that matches no AlbumId. A null or empty setting means every active album is shown.
       if (!string.IsNullOrEmpty(Model.SelectedAlbums))
       {
-        SelectedAlbums = Model.SelectedAlbums.Split(',');
+        selectedAlbums = Model.SelectedAlbums.Split(',');
       }
 
-      foreach (var item in foo)
+      foreach (var item in albums)
       {
-        if ((SelectedAlbums == null) || (SelectedAlbums.Any(x => x == item.AlbumId.ToString())))
+        if ((selectedAlbums == null) || (selectedAlbums.Any(x => x == item.AlbumId.ToString())))
         {
           if (item.IsActive)
           {
@@ -106,38 +104,38 @@ namespace Fusion.PhotoAlbum.Views
               System.Web.HttpUtility.JavaScriptStringEncode(item.PathFilename),
               System.Web.HttpUtility.JavaScriptStringEncode(item.PathThumbFilename),
               System.Web.HttpUtility.JavaScriptStringEncode(item.AlbumName),
-              album_id_loop);
+              albumPosition);
 
             // Photos are read for each album in turn, up to 1000 rows, and ordered by FileId so
             // that the sequential IDs given below follow file order.
-            var fooPhotos = photoRepository.GetAll(0, "DATA", 1000, "", "", "LIKE", "", item.AlbumId).ToList().OrderBy(x => x.FileId);
+            var photos = photoRepository.GetAll(0, "DATA", 1000, "", "", "LIKE", "", item.AlbumId).ToList().OrderBy(x => x.FileId);
 
             // Photo IDs in the emitted script are derived from the album's position, not from
             // FileId. For example, the second album shown gets photos 2000, 2001, 2002 and so on,
             // each paired with albumID 2; an album reads at most 1000 photos, so they stay below
             // the next album's.
-            int fileIDAdder = album_id_loop * 1000;
-            foreach (PhotoInfo foo2 in fooPhotos)
+            int photoId = albumPosition * 1000;
+            foreach (PhotoInfo photo in photos)
             {
               NGItem ngPhoto = new NGItem();
-              ngPhoto.src = foo2.Filename;
-              ngPhoto.srct = foo2.ThumbFilename;
+              ngPhoto.src = photo.Filename;
+              ngPhoto.srct = photo.ThumbFilename;
               ngPhoto.kind = "photo";
-              ngPhoto.title = foo2.Title;
-              ngPhoto.ID = foo2.FileId;
-              ngPhoto.albumID = foo2.AlbumId;
+              ngPhoto.title = photo.Title;
+              ngPhoto.ID = photo.FileId;
+              ngPhoto.albumID = photo.AlbumId;
               ngItems.Add(ngPhoto);
 
               ngItemsAppender += string.Format("\t\t{{ src: '{0}', srct: '{1}', title: '{2}', ID: {3}, albumID: {4}, description: '{5}' }},\r\n",
-                System.Web.HttpUtility.JavaScriptStringEncode(foo2.PathFilename),
-                System.Web.HttpUtility.JavaScriptStringEncode(foo2.PathThumbFilename),
-                System.Web.HttpUtility.JavaScriptStringEncode(foo2.Title),
-                fileIDAdder,
-                album_id_loop,
-                System.Web.HttpUtility.JavaScriptStringEncode(foo2.Description));
-              fileIDAdder += 1;
+                System.Web.HttpUtility.JavaScriptStringEncode(photo.PathFilename),
+                System.Web.HttpUtility.JavaScriptStringEncode(photo.PathThumbFilename),
+                System.Web.HttpUtility.JavaScriptStringEncode(photo.Title),
+                photoId,
+                albumPosition,
+                System.Web.HttpUtility.JavaScriptStringEncode(photo.Description));
+              photoId += 1;
             }
-            album_id_loop++;
+            albumPosition++;
           }
         }
       }
@@ -162,10 +160,7 @@ namespace Fusion.PhotoAlbum.Views
     /// </summary>
     public static ModuleAction GetModuleSettingsAction(int actionId, string url, string actionName)
     {
-      String ActionName = actionName;
-      var action = new ModuleAction(actionId, ActionName, "ContentOptions.Action", string.Empty, "edit.gif", url, string.Empty, false, DotNetNuke.Security.SecurityAccessLevel.Edit, true, false);
-
-      return action;
+      return new ModuleAction(actionId, actionName, "ContentOptions.Action", string.Empty, "edit.gif", url, string.Empty, false, DotNetNuke.Security.SecurityAccessLevel.Edit, true, false);
     }
 
     /// <summary>
