@@ -258,7 +258,7 @@
     </tr>
     <tr>
       <td>Albums to show (none checked = all)</td>
-      <td><asp:CheckBoxList ID="_chklstSelectedAlbums2" runat="server" /></td>
+      <td><asp:CheckBoxList ID="_chklstSelectedAlbums" runat="server" /></td>
     </tr>
   </table>
   <p>

@@ -46,7 +46,7 @@ namespace Fusion.PhotoAlbum.Views
         LoadModuleSettings();
         // The album list must be bound before the stored selection is applied, or there would be
         // no items to check.
-        bindAlbums(_chklstSelectedAlbums2);
+        bindAlbums(_chklstSelectedAlbums);
 
         _txtDefault_X_Size.Text = Model.Default_X_Size.ToString();
         _txtDefault_Y_Size.Text = Model.Default_Y_Size.ToString();
@@ -90,11 +90,11 @@ namespace Fusion.PhotoAlbum.Views
         // inactive or deleted are not in the list and so stay unchecked.
         if (!string.IsNullOrEmpty(Model.SelectedAlbums))
         {
-          _chklstSelectedAlbums2.ClearSelection();
+          _chklstSelectedAlbums.ClearSelection();
 
           for (int i = 0; i < Model.SelectedAlbums.Split(',').Length; i++)
           {
-            Utils.CheckListBoxMultiselect(_chklstSelectedAlbums2, Model.SelectedAlbums.Split(',')[i]);
+            Utils.CheckListBoxMultiselect(_chklstSelectedAlbums, Model.SelectedAlbums.Split(',')[i]);
           }
         }
 
@@ -153,7 +153,7 @@ namespace Fusion.PhotoAlbum.Views
       // Each checked album adds its id followed by a comma, for example "3,7,". If nothing is
       // checked the result is an empty string, which the public view reads as showing all albums.
       string selectedAlbumsConcat = "";
-      foreach (System.Web.UI.WebControls.ListItem item in _chklstSelectedAlbums2.Items)
+      foreach (System.Web.UI.WebControls.ListItem item in _chklstSelectedAlbums.Items)
       {
         if (item.Selected)
         {
@@ -186,8 +186,8 @@ namespace Fusion.PhotoAlbum.Views
     {
       chk.Items.Clear();
       PhotoAlbumRepository photoAlbumRepository = new PhotoAlbumRepository();
-      IEnumerable<Entities.PhotoAlbumInfo> foo = photoAlbumRepository.GetItems();
-      foreach (var item in foo.OrderBy(x => x.AlbumName))
+      IEnumerable<Entities.PhotoAlbumInfo> albums = photoAlbumRepository.GetItems();
+      foreach (var item in albums.OrderBy(x => x.AlbumName))
       {
         if (item.IsActive)
         {

@@ -34,7 +34,7 @@ namespace Fusion.PhotoAlbum.Views
     protected global::System.Web.UI.WebControls.TextBox _txtgalleryMaxItems;
     protected global::System.Web.UI.WebControls.TextBox _txtthumbnailGutterWidth;
     protected global::System.Web.UI.WebControls.TextBox _txtthumbnailGutterHeight;
-    protected global::System.Web.UI.WebControls.CheckBoxList _chklstSelectedAlbums2;
+    protected global::System.Web.UI.WebControls.CheckBoxList _chklstSelectedAlbums;
     protected global::System.Web.UI.WebControls.LinkButton lnkSave;
     protected global::Fusion.PhotoAlbum.Views.UserControls.FPALicense _ctlFPALicense;
     protected global::System.Web.UI.WebControls.HiddenField selected_tab;
