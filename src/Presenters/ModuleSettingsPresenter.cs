@@ -50,8 +50,8 @@ namespace Fusion.PhotoAlbum.Presenters
 
             // Site-wide rather than per module: saving any gallery's settings overwrites these
             // defaults for all galleries.
-            Fusion.PhotoAlbum.Components.GlobalSettingsController.SetSettingValue("Default_X_Size", View.Model.Default_X_Size.ToString());
-            Fusion.PhotoAlbum.Components.GlobalSettingsController.SetSettingValue("Default_Y_Size", View.Model.Default_Y_Size.ToString());
+            GlobalSettingsController.SetSettingValue("Default_X_Size", View.Model.Default_X_Size.ToString());
+            GlobalSettingsController.SetSettingValue("Default_Y_Size", View.Model.Default_Y_Size.ToString());
 
             // Every value below is stored as its ToString() text, and the load handler parses it
             // back. Each key string here must match the one read in OnLoadModuleSettings exactly,
@@ -165,8 +165,8 @@ namespace Fusion.PhotoAlbum.Presenters
             // Unlike the per-module options, these two are read with no presence check.
             // Convert.ToInt32 turns a null setting into 0, but a stored value that is not an
             // integer throws here and stops every later setting from loading.
-            View.Model.Default_X_Size = Convert.ToInt32(Fusion.PhotoAlbum.Components.GlobalSettingsController.GetSettingValue("Default_X_Size"));
-            View.Model.Default_Y_Size = Convert.ToInt32(Fusion.PhotoAlbum.Components.GlobalSettingsController.GetSettingValue("Default_Y_Size"));
+            View.Model.Default_X_Size = Convert.ToInt32(GlobalSettingsController.GetSettingValue("Default_X_Size"));
+            View.Model.Default_Y_Size = Convert.ToInt32(GlobalSettingsController.GetSettingValue("Default_Y_Size"));
             if (ModuleContext.Settings.ContainsKey("GalleryLayout"))
             {
                 View.Model.GalleryLayout = (ModuleContext.Settings["GalleryLayout"]).ToString();

@@ -171,7 +171,7 @@ namespace Fusion.PhotoAlbum.Services
 
                 int.TryParse(albumIdP, out albumId);
 
-                HttpPostedFile uploadedImage = System.Web.HttpContext.Current.Request.Files["albumFileInput"];
+                HttpPostedFile uploadedImage = HttpContext.Current.Request.Files["albumFileInput"];
 
 
                 if(String.IsNullOrEmpty(albumIdP))
@@ -312,9 +312,9 @@ namespace Fusion.PhotoAlbum.Services
                 int.TryParse(fileIdP, out fileId);
 
                 // Every file's type is checked before a photo is stored for the first one.
-                for(int f = 0; f < System.Web.HttpContext.Current.Request.Files.Count; f++)
+                for(int f = 0; f < HttpContext.Current.Request.Files.Count; f++)
                 {
-                    GetAllowedExtension(System.Web.HttpContext.Current.Request.Files[f].FileName);
+                    GetAllowedExtension(HttpContext.Current.Request.Files[f].FileName);
                 }
 
                 if(String.IsNullOrEmpty(fileIdP))
@@ -324,7 +324,7 @@ namespace Fusion.PhotoAlbum.Services
                         AlbumId = albumId,
                         Title = title,
                         Description = description,
-                        UserId = DotNetNuke.Framework.ServiceLocator<DotNetNuke.Entities.Users.IUserController, DotNetNuke.Entities.Users.UserController>.Instance.GetCurrentUserInfo().UserID, 
+                        UserId = ServiceLocator<IUserController, UserController>.Instance.GetCurrentUserInfo().UserID, 
                         Filename = "",
                         DateAdded = DateTime.Now
                     };
@@ -350,19 +350,19 @@ namespace Fusion.PhotoAlbum.Services
                         throw new InvalidOperationException("Photo not found: " + fileId);
                     }
 
-                    if(System.Web.HttpContext.Current.Request.Files.Count > 0)
+                    if(HttpContext.Current.Request.Files.Count > 0)
                     {
                         int i = 0;
 
-                        for(int f = 0; f < System.Web.HttpContext.Current.Request.Files.Count; f++)
+                        for(int f = 0; f < HttpContext.Current.Request.Files.Count; f++)
                         {
                             string filename = Guid.NewGuid().ToString();
 
-                            filename += GetAllowedExtension(System.Web.HttpContext.Current.Request.Files[f].FileName);
+                            filename += GetAllowedExtension(HttpContext.Current.Request.Files[f].FileName);
 
                             string tempPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Utils.ReturnPhotoUploadImagePath(albumId)), filename);
 
-                            System.Web.HttpContext.Current.Request.Files[f].SaveAs(tempPath);
+                            HttpContext.Current.Request.Files[f].SaveAs(tempPath);
 
                             if(i == 0)
                             {
@@ -378,7 +378,7 @@ namespace Fusion.PhotoAlbum.Services
                                     AlbumId = albumId,
                                     Title = "",
                                     Description = "",
-                                    UserId = DotNetNuke.Framework.ServiceLocator<DotNetNuke.Entities.Users.IUserController, DotNetNuke.Entities.Users.UserController>.Instance.GetCurrentUserInfo().UserID, 
+                                    UserId = ServiceLocator<IUserController, UserController>.Instance.GetCurrentUserInfo().UserID, 
                                     DateAdded = DateTime.Now,
                                     Filename = filename,
                                     ThumbFilename = filename
